@@ -507,7 +507,7 @@ public class ShopControl : MonoBehaviour
         {
             GlobalData.inventory.membership=_data.membership;
         }
-        if(GlobalData.player.firstTopUpReward==FirstTopUpReward.None)
+        if(GlobalData.player.firstTopUpReward==FirstTopUpReward.NotPaid)
             GlobalData.player.firstTopUpReward=FirstTopUpReward.Paid;
 		string _googleID = Conf_Shop.GoogleDiamondsPrefix + diamondIDtoPurchase;
 		// The Google product must be consumed so the same id can be bought again. Otherwise
@@ -880,7 +880,7 @@ public class ShopControl : MonoBehaviour
 	{
 		switch (iapType)
         {
-            case IAPinType.Diamond:
+            case IAPinType.Diamonds:
                 purchaseItemNetwork.SendServerRequest("diamonds", 
 					diamondIDtoPurchase.ToString(), "money",purchase.originalJson, purchase.signature, gameObject);
                 break;
@@ -896,7 +896,7 @@ public class ShopControl : MonoBehaviour
     public IEnumerator SameReceiptExist() 
     {
         DebugUI.Log_UI("SameReceiptExist");
-        if (iapType == IAPinType.Diamond)
+        if (iapType == IAPinType.Diamonds)
         {
             string _sku = Conf_Shop.GoogleDiamondsPrefix + diamondIDtoPurchase;
             GoogleIAB.consumeProduct(_sku);

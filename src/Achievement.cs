@@ -1,0 +1,4 @@
+public static class Achievement
+{
+	public const string ACTION_SHOPPER = "ACTION_SHOPPER";
+}

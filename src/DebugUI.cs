@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class DebugUI
+{
+	public static void Log_UI(string _msg)
+	{
+		Debug.Log(_msg);
+	}
+}

@@ -1,0 +1,4 @@
+public class MissionProgressDataObject
+{
+	public int diamonds;
+}

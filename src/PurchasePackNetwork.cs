@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PurchasePackNetwork : MonoBehaviour
+{
+	public void Purchase(int _packID)
+	{
+	}
+}
