@@ -1,3 +1,5 @@
+using System;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -24,7 +26,25 @@ public class PackageDealControl : MonoBehaviour
 		                      GlobalData.inventory.memberClaimDate.Date!=Main_Sync.localRunningClock.Date);
 	}
 	
+	/// <summary>
+	/// Claims today's diamonds from the game server, which refuses a second claim on its date.
+	/// </summary>
 	public void ClaimPackage()
 	{
+		StartCoroutine(IceCommon.Request("claimPackage", new WWWForm(), ClaimComplete));
+	}
+	
+	void ClaimComplete(string _isError, string _json)
+	{
+		if(_isError!=null)
+		{
+			DebugUI.Log_UI("Claim failed: "+_isError);
+			return;
+		}
+		JObject _data = JObject.Parse(_json);
+		ShopControl.Instance.UpdateDiamondsValues((int)_data["diamonds"]);
+		GlobalData.inventory.memberClaimDate = (DateTime)_data["memberClaimDate"];
+		DialogueBox.Instance.Notify("Shop", string.Format(IceCommon.GetText("MainScreen_Shop_Buy_Diamonds_Success"), GlobalData.globalSetting.memberPerDay), "OK");
+		UpdateActions();
 	}
 }

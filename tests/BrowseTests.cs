@@ -9,7 +9,7 @@ using Xunit;
 /// </summary>
 public class BrowseTests
 {
-	static void Press(string _method, object _argument = null)
+	internal static void Press(string _method, object _argument = null)
 	{
 		GameObject.Find("Shop").SendMessage(_method, _argument);
 		ShopScene.Run();

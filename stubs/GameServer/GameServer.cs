@@ -16,6 +16,7 @@ public class GameServer
 {
 	public JObject data;
 	HttpListener listener = new HttpListener();
+	Random random = new Random();
 
 	public GameServer(string _dataFile)
 	{
@@ -73,7 +74,75 @@ public class GameServer
 				JObject _sync = (JObject)data.DeepClone();
 				_sync["serverTime"] = DateTime.Now;
 				return _sync;
+			case "purchaseItem":
+			{
+				string _item = _form["item"];
+				int _level = int.Parse(_form["level"]);
+				JToken _setting = data["globalSetting"];
+				// Coins are paid in diamonds, rubies in coins or diamonds; only diamonds get the discount.
+				if (_item == "rubies" && _form["currency"] == "coins")
+					Pay("coins", (int)_setting["rubiesBagCoinsCost"][_level]);
+				else
+					Pay("diamonds", Discounted((int)_setting[_item + "BagCost"][_level]));
+				Add(_item, (int)_setting[_item + "BagValue"][_level]);
+				return Balances();
+			}
+			case "purchasePack":
+			{
+				string _pack = _form["pack"];
+				JToken _cost = data["globalSetting"]["cardPackCost"][_pack];
+				if ((bool)data["packsLimit"][_pack] && (int)data["packsQuantity"][_pack] <= 0)
+					throw new InvalidOperationException("Pack " + _pack + " is out of stock");
+				if ((int)_cost["cash"] > 0)
+					Pay("diamonds", Discounted((int)_cost["cash"]));
+				else
+					Pay("coins", (int)_cost["coins"]);
+				data["packsQuantity"][_pack] = (int)data["packsQuantity"][_pack] - 1;
+				JArray _pool = (JArray)data["cardPool"][_pack];
+				JArray _cards = new JArray();
+				for (int i = 0; i < (int)data["cardsPerPack"]; i++)
+					_cards.Add(_pool[random.Next(_pool.Count)]);
+				JObject _answer = Balances();
+				_answer["cards"] = _cards;
+				return _answer;
+			}
+			case "claimPackage":
+			{
+				JToken _inventory = data["inventory"];
+				DateTime _now = DateTime.Now;
+				if ((DateTime)_inventory["membership"] <= _now)
+					throw new InvalidOperationException("No membership running");
+				if (((DateTime)_inventory["memberClaimDate"]).Date == _now.Date)
+					throw new InvalidOperationException("Already claimed today");
+				Add("diamonds", (int)data["globalSetting"]["memberPerDay"]);
+				_inventory["memberClaimDate"] = _now;
+				return new JObject { { "diamonds", _inventory["diamonds"] }, { "memberClaimDate", _now } };
+			}
 		}
 		throw new InvalidOperationException("Unknown request " + _action);
+	}
+
+	/// <summary>The price less the settings' itemDiscount, the discount rounded down, as the game reckons it.</summary>
+	int Discounted(int _price)
+	{
+		return _price - (int)(_price * (float)data["globalSetting"]["itemDiscount"]);
+	}
+
+	void Pay(string _currency, int _cost)
+	{
+		if ((int)data["inventory"][_currency] < _cost)
+			throw new InvalidOperationException("Not enough " + _currency);
+		Add(_currency, -_cost);
+	}
+
+	void Add(string _currency, int _amount)
+	{
+		data["inventory"][_currency] = (int)data["inventory"][_currency] + _amount;
+	}
+
+	JObject Balances()
+	{
+		JToken _inventory = data["inventory"];
+		return new JObject { { "coins", _inventory["coins"] }, { "diamonds", _inventory["diamonds"] }, { "rubies", _inventory["rubies"] } };
 	}
 }
