@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Plays Unity's part for the "Main" level: starts the game server stand-in, lets Main_Sync sync,
+/// Plays Unity's part for the "Main" level: starts the game server stand-in, lets Main_Sync sync and IceSteamIAP fetch,
 /// builds the level's objects with every field wired as the scene would, and runs the frames.
 /// The example's start and the tests share it.
 /// </summary>
@@ -30,6 +30,7 @@ public static class ShopScene
 		Conf_Master.serverURL = server.Start();
 		Application.loadedLevelName = "Main";
 		new GameObject("Main_Sync").AddComponent<Main_Sync>();
+		new GameObject("SteamIAP").AddComponent<IceSteamIAP>();
 		Run();
 		Wire(new GameObject("Clerk").AddComponent<ClerkGirlControl>());
 		Wire(new GameObject("DialogueBox").AddComponent<DialogueBox>());

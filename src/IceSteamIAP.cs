@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
@@ -11,4 +12,20 @@ public class IceSteamIAP : MonoBehaviour
 	}
 	
 	public static UserInfo steamUserInfo;
+	
+	void Start()
+	{
+		if(!SteamManager.Initialized)
+			return;
+		onRequestComplete _callback = delegate(string _isError, string _json)
+		{
+			if(_isError!=null)
+			{
+				DebugUI.Log_UI("Steam user info failed: "+_json);
+				return;
+			}
+			steamUserInfo = JsonConvert.DeserializeObject<UserInfo>(_json);
+		};
+		StartCoroutine(IceCommon.Request("steamUserInfo", new WWWForm(), _callback));
+	}
 }

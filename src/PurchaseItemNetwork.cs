@@ -2,7 +2,8 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Sends item purchases to the game server and passes its answer to the shop and the target.
+/// Sends item purchases, and the receipts of real-money ones, to the game server and passes its
+/// answer to the shop and the target.
 /// </summary>
 public class PurchaseItemNetwork : MonoBehaviour
 {
@@ -12,6 +13,11 @@ public class PurchaseItemNetwork : MonoBehaviour
 		if(_currency=="coins" || _currency=="diamonds")
 		{
 			SendServerRequest(_item, _level, _currency, "", "", _target);
+		}
+		// Real money goes through the store first; its result reaches the shop through IceGooglePlayStore.
+		else if(_currency=="cash")
+		{
+			GoogleIAB.purchaseProduct(Conf_Shop.GoogleDiamondsPrefix + _level);
 		}
 	}
 	
@@ -30,12 +36,26 @@ public class PurchaseItemNetwork : MonoBehaviour
 				_target.SendMessage("PurchaseFailed", _json);
 				return;
 			}
-			// The shop counts up from the old balances, so GlobalData is not set before these calls.
 			JObject _data = JObject.Parse(_json);
+			// A receipt the server refuses is answered with its error.
+			if((string)_data["error"]=="sameReceipt")
+			{
+				_target.SendMessage("SameReceiptExist");
+				return;
+			}
+			if((string)_data["error"]=="itemIDNotMatch")
+			{
+				_target.SendMessage("ItemIDNotMatch", (string)_data["reason"]);
+				return;
+			}
+			// The shop counts up from the old balances, so GlobalData is not set before these calls.
 			ShopControl.Instance.UpdateNewCoinsValue((int)_data["coins"]);
 			ShopControl.Instance.UpdateDiamondsValues((int)_data["diamonds"]);
 			ShopControl.Instance.UpdateNewRubiesValue((int)_data["rubies"]);
-			_target.SendMessage(_item=="coins" ? "PurchaseCoinsSuccess" : "PurchaseRubiesSuccess");
+			if(_currency=="money")
+				_target.SendMessage("PurchaseDiamondsSuccess", _data.ToObject<PurchaseItemDataObject>());
+			else
+				_target.SendMessage(_item=="coins" ? "PurchaseCoinsSuccess" : "PurchaseRubiesSuccess");
 		};
 		StartCoroutine(IceCommon.Request("purchaseItem", _form, _callback));
 	}

@@ -159,7 +159,8 @@ namespace UnityEngine
 		public static IEnumerable<GameObject> Objects { get { return objects.ToArray(); } }
 		/// <summary>True while a coroutine waits on the server or on time.</summary>
 		public static bool Waiting { get { return routines.Exists(r => r.wait is WWW || r.wait is WaitForSeconds); } }
-		public static void Reset() { objects.Clear(); behaviours.Clear(); routines.Clear(); }
+		// The old scene's objects, coroutines and plug-in listeners go with it.
+		public static void Reset() { objects.Clear(); behaviours.Clear(); routines.Clear(); GoogleIAB.Reset(); Steamworks.SteamCallbacks.handlers.Clear(); }
 
 		public static void RunFrame(float _deltaTime)
 		{

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -78,6 +79,8 @@ public class GameServer
 			{
 				string _item = _form["item"];
 				int _level = int.Parse(_form["level"]);
+				if (_form["currency"] == "money")
+					return Money(_level, _form["receipt"]);
 				JToken _setting = data["globalSetting"];
 				// Coins are paid in diamonds, rubies in coins or diamonds; only diamonds get the discount.
 				if (_item == "rubies" && _form["currency"] == "coins")
@@ -118,8 +121,60 @@ public class GameServer
 				_inventory["memberClaimDate"] = _now;
 				return new JObject { { "diamonds", _inventory["diamonds"] }, { "memberClaimDate", _now } };
 			}
+			case "steamUserInfo":
+				if (data["steamUser"] == null)
+					throw new InvalidOperationException("No Steam user");
+				return data["steamUser"];
+			case "steamInitTxn":
+			{
+				// The order ids this server makes; each remembers the bag it was opened for.
+				JObject _orders = (JObject)data["steamOrders"];
+				string _order = (1000 + _orders.Count).ToString();
+				_orders[_order] = int.Parse(_form["item"]);
+				return new JObject { { "orderid", _order } };
+			}
 		}
 		throw new InvalidOperationException("Unknown request " + _action);
+	}
+
+	/// <summary>
+	/// Credits a diamond bag or membership bought with real money. The receipt is a Google receipt,
+	/// which names its product, or a Steam order this server opened; each is accepted once.
+	/// </summary>
+	JObject Money(int _id, string _receipt)
+	{
+		JArray _used = (JArray)data["usedReceipts"];
+		if (_used.Any(r => (string)r == _receipt))
+			return new JObject { { "error", "sameReceipt" } };
+		string _bought = _receipt.StartsWith("{") ? (string)JObject.Parse(_receipt)["productId"] : "diamonds" + data["steamOrders"][_receipt];
+		if (_bought != "diamonds" + _id)
+			return new JObject { { "error", "itemIDNotMatch" }, { "reason", "The receipt is for " + _bought + ", not diamonds" + _id + "." } };
+		_used.Add(_receipt);
+		JToken _setting = data["globalSetting"], _player = data["player"], _inventory = data["inventory"];
+		// A bag gives the first-time, then the double, then the plain value; a membership its plain value.
+		string _values = _id >= 5 || !(bool)_player["firstBonus"] && !(bool)_player["doubleBonus"] ? "diamondBagValue"
+			: (bool)_player["firstBonus"] ? "diamondBagValueFirstTime" : "diamondBagValueBonus";
+		int _diamonds = (int)_setting[_values][_id];
+		Add("diamonds", _diamonds);
+		if (_id >= 5)
+		{
+			DateTime _end = (DateTime)_inventory["membership"];
+			_inventory["membership"] = (_end > DateTime.Now ? _end : DateTime.Now).AddDays((int)_setting["membership"]);
+		}
+		else
+			_player["doubleBonus"] = false;
+		_player["firstBonus"] = false;
+		_player["paid"] = true;
+		if ((string)_player["firstTopUpReward"] == "NotPaid")
+			_player["firstTopUpReward"] = "Paid";
+		// The player's guild gets one honour for every ten diamonds.
+		int _honours = data["guild"] is JObject ? _diamonds / 10 : 0;
+		if (_honours > 0)
+			data["guild"]["contribution"] = (int)data["guild"]["contribution"] + _honours;
+		JObject _answer = Balances();
+		_answer["honours"] = _honours;
+		_answer["membership"] = _inventory["membership"];
+		return _answer;
 	}
 
 	/// <summary>The price less the settings' itemDiscount, the discount rounded down, as the game reckons it.</summary>
