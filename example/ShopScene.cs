@@ -7,8 +7,9 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Plays Unity's part for the "Main" level: starts the game server stand-in, lets Main_Sync sync and IceSteamIAP fetch,
-/// builds the level's objects with every field wired as the scene would, and runs the frames.
+/// Plays Unity's part for the "Main" level: starts the game server stand-in, lets Main_Sync sync and
+/// IceSteamIAP fetch, builds the level's objects with every field wired as the scene would, and runs
+/// the frames.
 /// The example's start and the tests share it.
 /// </summary>
 public static class ShopScene
