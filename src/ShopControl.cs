@@ -283,6 +283,7 @@ public class ShopControl : MonoBehaviour
                 int _temp=_value-_original;
                 if(_temp>0)
                 {
+                    diamodnsOffLabels[i].gameObject.SetActive(true);
                     diamodnsOffLabels[i].text="+ "+_temp*100/_original+"% "+IceCommon.GetText("MainScreen_Function_SellCards_Bonus");
                 }
                 else

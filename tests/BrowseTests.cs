@@ -66,7 +66,11 @@ public class BrowseTests
 	[InlineData(false, false, "x 50", null, "260 Diamonds\n(Incl. bonus: 10 )")]
 	public void DiamondBagsShowTheBonusState(bool _first, bool _double, string _value0, string _off0, string _description1)
 	{
-		ShopControl _shop = ShopScene.Open(d => { d["player"]["firstBonus"] = _first; d["player"]["doubleBonus"] = _double; });
+		// Shown once without a bonus, then opened again with the bonus state of the case.
+		ShopControl _shop = ShopScene.Open(d => { d["player"]["firstBonus"] = false; d["player"]["doubleBonus"] = false; });
+		GlobalData.player.firstBonus = _first;
+		GlobalData.player.doubleBonus = _double;
+		Press("InitialShop");
 		Press("ClickDiamonds", 1);
 		Assert.Equal(_value0, _shop.diamondsValueLabels[0].text);
 		Assert.Equal(_off0 != null, _shop.diamodnsOffLabels[0].gameObject.activeSelf);
