@@ -101,7 +101,7 @@ public class ShopControl : MonoBehaviour
 		
 		Conf_Master.InitialPortraitsID();
 		InitialShopData();
-		ReleshDisplay();
+		RefreshDisplay();
         // The Steam micro-transaction callback is only registered when platform is 1.
         // TxnAuthorization is never called on other platforms.
         if(Conf_Master.platform==1)
@@ -126,14 +126,14 @@ public class ShopControl : MonoBehaviour
     
     public void OnLocalize(Localization loc)
     {
-        ReleshDisplay();
+        RefreshDisplay();
     }
     
 	/// <summary>
 	/// Refreshes the labels of the currently selected pack and item, for example after a language
 	/// change. itemName defaults to "coins", so the coins view is used until a ruby is chosen.
 	/// </summary>
-	void ReleshDisplay()
+	void RefreshDisplay()
 	{
 		ClickPack(packIDtoPurchase);
 		if(itemName=="coins")
