@@ -156,8 +156,7 @@ public class ShopControl : MonoBehaviour
     /// </summary>
     public void ChangeTab(int _newTab)
     {
-        Vector3 _tempPos=new Vector3(1500*(curTabIndex+1),0,0);
-        shopTrans[curTabIndex].localPosition = _tempPos;
+        shopTrans[curTabIndex].localPosition = new Vector3(1500*(curTabIndex+1),0,0);
         shopTrans[_newTab].localPosition = Vector3.zero;
         curTabIndex=_newTab;
         iapType=(IAPinType)_newTab;
@@ -215,8 +214,7 @@ public class ShopControl : MonoBehaviour
             goToRewardsButton.SetActive(false);
         }
         UpdateDiamondsIconsDes();
-        YieldInstruction _yield = new WaitForEndOfFrame();
-        yield return _yield;
+        yield return new WaitForEndOfFrame();
     }
     
     void Initial()
@@ -226,8 +224,7 @@ public class ShopControl : MonoBehaviour
             MainControl.Instance.scrollHomePanel.enabled = false;
         }
         // Brings the panel to the origin on screen. ClickDone later moves it back to originalPos.
-        float _x = 0, _y = 0;
-        base.transform.localPosition = new Vector3(_x, _y, base.transform.localPosition.z);
+        transform.localPosition = new Vector3(0, 0, transform.localPosition.z);
         coinsLabel.text=GlobalData.inventory.coins+"";
         diamondsLabel.text=GlobalData.inventory.diamonds+"";
         rubiesLabel.text=GlobalData.inventory.rubies+"";
@@ -953,8 +950,7 @@ public class ShopControl : MonoBehaviour
 		else if(Application.loadedLevelName=="Campaign")
 			GameObject.Find("CampaignOnScreen").SendMessage("AfterShopping", SendMessageOptions.DontRequireReceiver);
         
-		YieldInstruction _instruction = new WaitForEndOfFrame();
-		yield return _instruction;
+		yield return new WaitForEndOfFrame();
     }
     
 	/// <summary>

@@ -24,9 +24,8 @@ namespace UnityEngine
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public class YieldInstruction { }
-	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForSeconds : YieldInstruction
+	public class WaitForEndOfFrame { }
+	public class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float _seconds) { seconds = _seconds; }
