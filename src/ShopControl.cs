@@ -277,11 +277,11 @@ public class ShopControl : MonoBehaviour
                     _value=GlobalData.globalSetting.diamondBagValue[i];
                 diamondsValueLabels[i].text+= _value;
                 int _original=GlobalData.globalSetting.diamondBagValueOriginal[i];
-                int _temp=_value-_original;
-                if(_temp>0)
+                int _bonus=_value-_original;
+                if(_bonus>0)
                 {
                     diamodnsOffLabels[i].gameObject.SetActive(true);
-                    diamodnsOffLabels[i].text="+ "+_temp*100/_original+"% "+IceCommon.GetText("MainScreen_Function_SellCards_Bonus");
+                    diamodnsOffLabels[i].text="+ "+_bonus*100/_original+"% "+IceCommon.GetText("MainScreen_Function_SellCards_Bonus");
                 }
                 else
                     diamodnsOffLabels[i].gameObject.SetActive(false);
