@@ -151,8 +151,8 @@ public class ShopControl : MonoBehaviour
     /// <summary>
     /// Moves the old tab off screen and the new one to the origin. Each tab gets its own x offset,
     /// 1500*(index+1), so tab 2 parks at x=4500. The tab index is also cast to IAPinType, so tab
-    /// order has to match that enum. Tab 5 starts the portraits coroutine; every other tab
-    /// reinitialises the VIP control.
+    /// order has to match that enum. The portrait tab starts the portraits coroutine; every other
+    /// tab reinitialises the VIP control.
     /// </summary>
     public void ChangeTab(int _newTab)
     {
@@ -160,7 +160,7 @@ public class ShopControl : MonoBehaviour
         shopTrans[_newTab].localPosition = Vector3.zero;
         curTabIndex=_newTab;
         iapType=(IAPinType)_newTab;
-        if(curTabIndex==5)
+        if(iapType==IAPinType.Portrait)
             StartCoroutine(shop_PortraitsControl.Initial());
         else
             shop_VIPControl.Initial();
