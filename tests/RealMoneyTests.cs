@@ -40,7 +40,7 @@ public class RealMoneyTests : IDisposable
 		Assert.Equal("You received " + _value + " diamonds, and your guild " + _value / 10 + " honours.", Dialog);
 		Assert.Equal(300 + _value + "", _shop.diamondsLabel.text);
 		Assert.Equal(300 + _value, (int)Server["inventory"]["diamonds"]);
-		Assert.Equal(new[] { false, false, true }, new[] { (bool)Server["player"]["firstBonus"], (bool)Server["player"]["doubleBonus"], (bool)Server["player"]["paid"] });
+		Assert.False((bool)Server["player"]["firstBonus"] || (bool)Server["player"]["doubleBonus"]);
 		Assert.False(GlobalData.player.firstBonus || GlobalData.player.doubleBonus);
 		Assert.Empty(GoogleIAB.owned);
 		Assert.True(_shop.buyDiamondsObject.activeSelf);

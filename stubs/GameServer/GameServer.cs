@@ -164,9 +164,6 @@ public class GameServer
 		else
 			_player["doubleBonus"] = false;
 		_player["firstBonus"] = false;
-		_player["paid"] = true;
-		if ((string)_player["firstTopUpReward"] == "NotPaid")
-			_player["firstTopUpReward"] = "Paid";
 		// The player's guild gets one honour for every ten diamonds.
 		int _honours = data["guild"] is JObject ? _diamonds / 10 : 0;
 		if (_honours > 0)
